@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public delegate void ChangePitchHandler();
+
 [RequireComponent(typeof(AudioSource))]
 public class PitchSoundEffect : MonoBehaviour
 {

@@ -1,0 +1,8 @@
+namespace Game.Character.Stats
+{
+    public enum StatsList
+    {
+        AccelerationForce,
+        AccelerationTime
+    }
+}

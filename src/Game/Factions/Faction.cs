@@ -1,0 +1,9 @@
+namespace Game.Factions
+{
+    public enum Faction
+    {
+        Player,
+        Enemy,
+        Neutral
+    }
+}
