@@ -17,12 +17,10 @@ public class Scene
     public readonly Button PauseButton, ResumeButton, SuperspeedButton, RestoreButton, RewardedAdButton;
     public readonly Animator UIAnimator;
     public readonly Image Indicator;
-    public readonly SoundManager SoundManager;
     public readonly LocalSoundManager LocalSoundManager;
     public readonly AudioSource Music, PitchSource;
     public readonly Player Player;
     public readonly AnimationController AnimationController;
-    public readonly Rigidbody PlayerRigidbody;
     public readonly WeaponController WeaponController;
     public readonly RangedWeapon Pistol;
     public readonly Weapon Knife;
@@ -35,9 +33,9 @@ public class Scene
         var roots = new List<GameObject>();
 
         GameObject managers = Root("Managers", roots);
-        SoundManager = managers.AddComponent<SoundManager>();
+        SoundManager soundManager = managers.AddComponent<SoundManager>();
         Music = Child("Music", managers).AddComponent<AudioSource>();
-        Engine.Set(SoundManager, "music", Music);
+        Engine.Set(soundManager, "music", Music);
         LocalSoundManager = managers.AddComponent<LocalSoundManager>();
         managers.AddComponent<MainThreadExecuter>();
         PlayerDieManager dieManager = managers.AddComponent<PlayerDieManager>();
@@ -65,7 +63,7 @@ public class Scene
 
         GameObject player = Root("Player", roots);
         Player = player.AddComponent<Player>();
-        PlayerRigidbody = player.AddComponent<Rigidbody>();
+        player.AddComponent<Rigidbody>();
         player.AddComponent<Animator>();
         AnimationController = player.AddComponent<AnimationController>();
         WeaponController = player.AddComponent<WeaponController>();
