@@ -185,7 +185,7 @@ public class SuperspeedManager : MonoBehaviour {
 
     /// <summary>
     /// Runs only while airborne: started by jump or in-air events and stopped by the on-ground
-    /// event.
+    /// event or OnDisable.
     /// </summary>
     IEnumerator GravityMultiplierEnumerator()
     {
@@ -217,10 +217,12 @@ public class SuperspeedManager : MonoBehaviour {
         set
         {
             PlayerUnsubscribing();
+            AnimatorUnsubscribing();
             _player = value;
             _animationController = _player.GetComponent<AnimationController>();
             _playerRigidbody = _player.GetComponent<Rigidbody>();
             _weaponController = _player.GetComponent<WeaponController>();
+            AnimatorSubscription();
             PlayerSubscription();
         }
     }
@@ -353,6 +355,8 @@ public class SuperspeedManager : MonoBehaviour {
         }
         Game.UI.UIGame.Instance.OnResume -= CheckValidateUIAnimator;
         AnimatorUnsubscribing();
+        OffGravityMultiplier();
+        animationController.gravityMultiplier = 1f;
         PlayerUnsubscribing();
         if (scalerCoroutine != null)
         {

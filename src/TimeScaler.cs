@@ -36,8 +36,8 @@ public static class TimeScaler
             // Scaling the fixed step with timeScale keeps the number of physics steps per real
             // second constant.
             Time.fixedDeltaTime = defaultFixedTime * Time.timeScale;
-            yield return new WaitForFixedUpdate();
-            Current += Time.fixedDeltaTime;
+            yield return null;
+            Current += Time.unscaledDeltaTime;
         }
         Time.timeScale = targetScale;
         Time.fixedDeltaTime = defaultFixedTime * Time.timeScale;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Game.Character.CharacterController;
 using Game.Character.Stats;
 using Game.Data.Player;
 using UnityEngine;
@@ -90,6 +91,14 @@ public class SceneTests : EngineTest
         Assert.Equal(0.5f, scene.Pistol.AttackDelay);
         Assert.Equal(2f, scene.Pistol.RechargeDelay);
         Assert.Equal(0.25f, scene.Knife.AttackDelay);
+
+        var other = new GameObject("Other");
+        other.AddComponent<Animator>();
+        var otherAnimation = other.AddComponent<AnimationController>();
+        scene.Superspeed.player = other.AddComponent<Player>();
+        otherAnimation.Move(1f, true, true);
+        Frames(1);
+        Assert.Equal(4f, otherAnimation.gravityMultiplier, 3);
     }
 
     [Fact]

@@ -61,6 +61,18 @@ public class ScriptTests : EngineTest
         Frames(1);
         Assert.Equal(7, ran);
 
+        // Runs queued from other threads while the main thread drains the queue are all kept.
+        executer.RunsPerFrame = 100;
+        var queuing = System.Threading.Tasks.Task.Run(() =>
+            System.Threading.Tasks.Parallel.For(0, 200000, i => executer.Run(() => ran++)));
+        while (!queuing.IsCompleted)
+        {
+            Frames(1);
+        }
+        executer.RunsPerFrame = int.MaxValue;
+        Frames(1);
+        Assert.Equal(200007, ran);
+
         var second = new GameObject("Second").AddComponent<MainThreadExecuter>();
         Assert.True(second.gameObject == null);
         Assert.Same(executer, MainThreadExecuter.Instance);
@@ -83,6 +95,14 @@ public class ScriptTests : EngineTest
         TimeScaler.SetDefault();
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0.02f, Time.fixedDeltaTime, 5);
+
+        // Ramps to a stop, and out of a pause, end in their time too.
+        host.StartCoroutine(TimeScaler.SetTarget(0f, 0.2f));
+        Frames(15);
+        Assert.Equal(0f, Time.timeScale);
+        host.StartCoroutine(TimeScaler.SetDefault(0.2f));
+        Frames(15);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     /// <summary>An inactive object with ten child lights, to be activated by the test.</summary>

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,7 +14,7 @@ namespace Game.GlobalComponent
 
         private static MainThreadExecuter instance;
 
-        private Queue<Runnable> runnables;
+        private ConcurrentQueue<Runnable> runnables;
 
         /// <summary>
         /// Caps work per frame; anything beyond stays queued for later frames.
@@ -42,7 +43,7 @@ namespace Game.GlobalComponent
             {
                 DontDestroyOnLoad(this);
                 instance = this;
-                runnables = new Queue<Runnable>();
+                runnables = new ConcurrentQueue<Runnable>();
             }
             else
             {
@@ -56,9 +57,10 @@ namespace Game.GlobalComponent
         {
             for(int i = 0; i < RunsPerFrame; i++)
             {
-                if (runnables.Count > 0)
+                Runnable runnable;
+                if (runnables.TryDequeue(out runnable))
                 {
-                    runnables.Dequeue()();
+                    runnable();
                 }
                 else
                     break;
