@@ -13,7 +13,6 @@ namespace UnityEngine
         static float _fixedDeltaTime = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get { return _fixedDeltaTime; } set { _fixedDeltaTime = Math.Max(value, 0.0001f); } }
-        public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float time { get; internal set; }
@@ -57,7 +56,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get { return 1280; } }
-        public static int height { get { return 720; } }
     }
 
     public enum TextAnchor { MiddleCenter }
