@@ -28,16 +28,16 @@ public static class TimeScaler
 
     public static IEnumerator SetTarget(float targetScale, float totalTime)
     {
-        float currentScale = Time.timeScale, Current = 0f;
+        float startScale = Time.timeScale, elapsedTime = 0f;
         // A totalTime of zero or less skips the loop and snaps to the target.
-        while (Current < totalTime)
+        while (elapsedTime < totalTime)
         {
-            Time.timeScale = Mathf.Lerp(currentScale, targetScale, Current / totalTime);
+            Time.timeScale = Mathf.Lerp(startScale, targetScale, elapsedTime / totalTime);
             // Scaling the fixed step with timeScale keeps the number of physics steps per real
             // second constant.
             Time.fixedDeltaTime = defaultFixedTime * Time.timeScale;
             yield return null;
-            Current += Time.unscaledDeltaTime;
+            elapsedTime += Time.unscaledDeltaTime;
         }
         Time.timeScale = targetScale;
         Time.fixedDeltaTime = defaultFixedTime * Time.timeScale;
