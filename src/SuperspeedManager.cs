@@ -40,7 +40,7 @@ public class SuperspeedManager : MonoBehaviour {
                 }
                 else if (!_prev)
                 {
-                    if (value && ((TimerActivatingCoroutine == null)))
+                    if (value && TimerActivatingCoroutine == null)
                     {
                         TimerActivatingCoroutine = StartCoroutine(TimerActivatingEnumerator());
                     }
@@ -522,7 +522,7 @@ public class SuperspeedManager : MonoBehaviour {
     IEnumerator TimerActivatingEnumerator()
     {
         float timer = 0f;
-        while ((enabled) && (gameObject.activeSelf))
+        while (enabled && gameObject.activeSelf)
         {
             if (TimerActivating && Time.timeScale != 0f)
             {
