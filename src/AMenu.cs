@@ -7,7 +7,6 @@ using Game.Character;
 using Game.Character.Player;
 using Game.Character.Vehicle;
 using Game.Data.Player;
-using Game.Data.Xml;
 using Game.Entities;
 using Game.Level;
 using Game.Materials;
@@ -131,8 +130,8 @@ public class AMenu : MonoBehaviour
     public static void LogString(string text)
     {
         Debug.Log(text);
-        AndroidJavaClass j_c = new AndroidJavaClass("android.util.Log");
-        j_c.CallStatic<int>("e", new object[] { "hawk", text });
+        AndroidJavaClass cls = new AndroidJavaClass("android.util.Log");
+        cls.CallStatic<int>("e", new object[] { "hawk", text });
     }
 
     void Start()
